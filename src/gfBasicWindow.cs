@@ -85,9 +85,9 @@ public abstract class gfBasicWindow
 		{
 			var thisTransform = m_WindowElementsRoot.transform;
 			thisTransform.SetParent(parent);
-			// Puts the window back near the root origin after the offscreen position set during
+			// Puts the window back at the root origin after the offscreen position set during
 			// construction.
-			thisTransform.localPosition = Vector3.one;
+			thisTransform.localPosition = Vector3.zero;
 			thisTransform.localScale = Vector3.one;
 		}
 	}
@@ -141,8 +141,7 @@ public abstract class gfBasicWindow
 		{
 			var child = root.GetChild(i);
 			// Only the first GameObject with a given name is kept; a later duplicate and its whole
-			// subtree are skipped without logging, whatever m_LogErrorIfWindowElementRepeated
-			// holds.
+			// subtree are skipped, and logged when m_LogErrorIfWindowElementRepeated is true.
 			if (!windowElementsContainer.ContainsKey(child.name))
 			{
 				windowElementsContainer.Add(child.name, child.gameObject);
@@ -150,6 +149,10 @@ public abstract class gfBasicWindow
 				{
 					AddChildWindowElements(windowElementsContainer, child.gameObject);
 				}
+			}
+			else if (m_LogErrorIfWindowElementRepeated)
+			{
+				Debug.LogError(string.Format("Window({0})中存在重复名字的元素：{1}，只保留第一个。", GetType(), child.name));
 			}
 		}
 	}

@@ -28,8 +28,6 @@ public sealed class gfLocalizationManager
 			return;
 		}
 
-		ms_IsLoaded = true;
-
 		// The config file is one line of language names split on '|'; the position of each name is
 		// the column index used for every text line below.
 		var languages = languagesConfigFile.text.Trim().Split(TEXT_SEPARATOR);
@@ -53,9 +51,8 @@ public sealed class gfLocalizationManager
 				}
 
 				// Each non-blank line is "key=v0|v1|...". Only the first '=' separates the key,
-				// since Split cuts every '=' and values keep just element 1; a line with no '='
-				// throws here.
-				string[] textKeyValuePairs = lines[j].Trim().Split('=');
+				// so a value may hold '='; a line with no '=' throws here.
+				string[] textKeyValuePairs = lines[j].Trim().Split(new char[] { '=' }, 2);
 				string key = textKeyValuePairs[0];
 				string[] values = textKeyValuePairs[1].Split(TEXT_SEPARATOR);
 
@@ -66,8 +63,8 @@ public sealed class gfLocalizationManager
 				if (valueCount != languageCount)
 				{
 					Debug.LogError(string.Format("本地化文件({0}.txt)第{1}行文本中本地化数据的个数（{2}）与语言数量（{3}）不一致，请检查错误！", textFile.name, j + 1, valueCount, languageCount));
-					// Returning here leaves ms_IsLoaded true with nothing added to
-					// ms_AllTextDataCache, so Clear must be called before another Load.
+					// Nothing is added to ms_AllTextDataCache and ms_IsLoaded stays false, so Load
+					// can run again.
 					return;
 				}
 
@@ -84,6 +81,7 @@ public sealed class gfLocalizationManager
 			ms_AllTextDataCache.Add(languages[i], textDataCache[i]);
 		}
 
+		ms_IsLoaded = true;
 	}
 
 	/// <summary>
