@@ -162,7 +162,6 @@ public class WindowTests
 	[Fact]
 	public void OpenWindowAlreadyOpenOrNeverBuiltIsLoggedAndChangesNothing()
 	{
-		gfWindowManager.DestroyAllWindows();
 		var window = new WindowA(new GameObject("A"), true);
 		gfWindowManager.OpenWindow<WindowA>(false);
 		RecordingWindow.ms_Hooks.Clear();
@@ -226,7 +225,6 @@ public class WindowTests
 	[Fact]
 	public void RefreshWindowDataRefreshesOnlyShownWindows()
 	{
-		gfWindowManager.DestroyAllWindows();
 		BuildAndOpen("A", "B");
 		gfWindowManager.CloseInFocusWindow();
 		RecordingWindow.ms_Hooks.Clear();
