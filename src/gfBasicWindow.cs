@@ -140,19 +140,20 @@ public abstract class gfBasicWindow
 		for (int i = 0; i < count; i++)
 		{
 			var child = root.GetChild(i);
-			// Only the first GameObject with a given name is kept; a later duplicate and its whole
-			// subtree are skipped, and logged when m_LogErrorIfWindowElementRepeated is true.
+			// Only the first GameObject with a given name is kept; a later duplicate is skipped, and
+			// logged when m_LogErrorIfWindowElementRepeated is true, but its subtree is still walked.
 			if (!windowElementsContainer.ContainsKey(child.name))
 			{
 				windowElementsContainer.Add(child.name, child.gameObject);
-				if (child.childCount > 0)
-				{
-					AddChildWindowElements(windowElementsContainer, child.gameObject);
-				}
 			}
 			else if (m_LogErrorIfWindowElementRepeated)
 			{
 				Debug.LogError(string.Format("Window({0})中存在重复名字的元素：{1}，只保留第一个。", GetType(), child.name));
+			}
+
+			if (child.childCount > 0)
+			{
+				AddChildWindowElements(windowElementsContainer, child.gameObject);
 			}
 		}
 	}
