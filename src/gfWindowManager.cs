@@ -8,7 +8,7 @@ public class gfWindowManager
 	{
 	}
 
-	private static Transform m_WindowsRoot = null;
+	private static Transform ms_WindowsRoot = null;
 
 	/// <summary>
 	/// 设置Windows Root节点。所有的Window都要挂在此节点下。
@@ -18,7 +18,7 @@ public class gfWindowManager
 	{
 		if (windowsRoot != null)
 		{
-			m_WindowsRoot = windowsRoot;
+			ms_WindowsRoot = windowsRoot;
 
 			// Windows built before a root was set are moved under it here.
 			if (ms_SearchCache.Count > 0)
@@ -27,7 +27,7 @@ public class gfWindowManager
 				{
 					var window = ms_SearchCache[key];
 					var setWindowElementsRootParentAdapter = new gfBasicWindow.SetWindowElementsRootParentAdapter();
-					setWindowElementsRootParentAdapter.SetWindowElementsRootParent(window, m_WindowsRoot);
+					setWindowElementsRootParentAdapter.SetWindowElementsRootParent(window, ms_WindowsRoot);
 				}
 			}
 		}
@@ -208,7 +208,7 @@ public class gfWindowManager
 	{
 		public Transform GetWindowsRoot()
 		{
-			return m_WindowsRoot;
+			return ms_WindowsRoot;
 		}
 	}
 
