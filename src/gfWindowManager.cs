@@ -127,7 +127,7 @@ public class gfWindowManager
 
 	public static void RefreshWindowData<T>() where T : gfBasicWindow
 	{
-		RefershOpenedWindowData(GetWindow<T>(), typeof(T));
+		RefreshOpenedWindowData(GetWindow<T>(), typeof(T));
 	}
 
 	//refresh following data. Call this when change language.
@@ -145,7 +145,7 @@ public class gfWindowManager
 		{
 			// Windows on the stack that were hidden by other means are skipped by the IsVisable
 			// check.
-			RefershOpenedWindowData(window, window.GetType());
+			RefreshOpenedWindowData(window, window.GetType());
 		}
 	}
 
@@ -171,7 +171,7 @@ public class gfWindowManager
 
 	#region private functions
 
-	private static void RefershOpenedWindowData(gfBasicWindow window, Type windowType)
+	private static void RefreshOpenedWindowData(gfBasicWindow window, Type windowType)
 	{
 		if (window != null)
 		{
